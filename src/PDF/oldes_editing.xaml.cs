@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Area_Manager
+{
+    public partial class oldes_editing : Window
+    {
+        string path = "/Area Manager/area data";
+
+        string default_path;
+        public oldes_editing(string default_Path)
+        {
+            InitializeComponent();
+            default_path = default_Path;
+            area_list.ItemsSource = CreateAreaList();
+        }
+
+        private void Button_oldes_editing_Click(object sender, RoutedEventArgs e)
+        {
+            oldes_editing oe = new oldes_editing(default_path);
+            this.Close();
+            oe.Show();
+        }
+
+        private void Button_all_areas_Click(object sender, RoutedEventArgs e)
+        {
+            all_areas aa = new all_areas(default_path);
+            this.Close();
+            aa.Show();
+        }
+
+        private void Button_proclaimer_Click(object sender, RoutedEventArgs e)
+        {
+            proclaimer p = new proclaimer(default_path);
+            this.Close();
+            p.Show();
+        }
+
+        private void Button_settings_Click(object sender, RoutedEventArgs e)
+        {
+            settings s = new settings(default_path);
+            this.Close();
+            s.Show();
+        }
+
+        private void Button_logout_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow mw = new MainWindow();
+            this.Close();
+            mw.Show();
+        }
+
+        private void Button_statistics_Click(object sender, RoutedEventArgs e)
+        {
+
+        }
+        private List<Area> CreateAreaList()
+        {
+            List<Area> items = new List<Area>();
+            if (!Directory.Exists(path))
+            {
+                Directory.CreateDirectory(path);
+            }
+            DirectoryInfo Ordner = new DirectoryInfo(path);
+            String[] daten;
+            foreach (FileInfo datei in Ordner.GetFiles())
+            {
+                StreamReader sr = new StreamReader(datei.FullName, Encoding.GetEncoding(1252));
+                daten = sr.ReadLine().Split(';');
+                if (daten[4] != "" && daten[3] != "")
+                {
+                    string[] date = daten[4].Split('.');
+                    DateTime a = new DateTime(Convert.ToInt16(date[2]), Convert.ToInt16(date[0]), Convert.ToInt16(date[1]));
+                    items.Add(new Area { area = daten[0], number = daten[1], date = (a.Day).ToString() + "." + (a.Month).ToString() + "." + (a.Year).ToString(), date_ = a, proclaimer = daten[2], notes = daten[5] });
+                }
+                sr.Close();
+            }
+
+            return items.OrderBy(o => o.date_).ToList();
+        }
+
+        private void Area_list_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Area selectedItem = (Area)area_list.SelectedItem;
+            string[] temp = selectedItem.number.Split(' ');
+            string temp_path = "";
+            for (int i = 0; i < temp.Length; i++)
+            {
+                temp_path += temp[i];
+            }
+            try
+            {
+                aktuell_area_detail.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + temp_path + "-Detail-1.jpg"));
+            }
+            catch
+            {
+                try
+                {
+                    aktuell_area_detail.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + " " + temp_path + "-Detail-1.jpg"));
+                }
+                catch
+                {
+                    MessageBox.Show("Die angegeben Gebietskarte konnte nicht gefunden werden", "falscher Pfad", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+
+            }
+            try
+            {
+                aktuell_area_overview.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + temp_path + "-Übersicht-1.jpg"));
+            }
+            catch
+            {
+                try
+                {
+                    aktuell_area_overview.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + " " + temp_path + "-Übersicht-1.jpg"));
+                }
+                catch
+                {
+                    MessageBox.Show("Die angegeben Gebietskarte konnte nicht gefunden werden", "falscher Pfad", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
+        }
+
+        private void Assing_button_Click(object sender, RoutedEventArgs e)
+        {
+            Assing a = new Assing();
+            a.ShowDialog();
+
+            Area selectedArea = (Area)area_list.SelectedItem;
+            string history = "";
+            if (File.Exists(path + "/" + selectedArea.area + "_" + selectedArea.number + ".area"))
+            {
+                StreamReader reader = new StreamReader(path + "/" + selectedArea.area + "_" + selectedArea.number + ".area", Encoding.GetEncoding(1252));
+                history = reader.ReadToEnd();
+                reader.Close();
+            }
+            StreamWriter sw = new StreamWriter(path + "/" + selectedArea.area + "_" + selectedArea.number + ".area", false, Encoding.GetEncoding(1252));
+            sw.Write(selectedArea.area + ";" + selectedArea.number + ";" + a.Name_proclaimer + ";" + a.Date + ";;" + a.Note + ";\n" + history);
+            sw.Close();
+            oldes_editing oe = new oldes_editing(default_path);
+            this.Close();
+            oe.Show();
+        }
+    }
+}
