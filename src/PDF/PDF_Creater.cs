@@ -60,7 +60,7 @@ namespace Area_Manager
             PdfPage page2 = document.AddPage();
             page2.Size = PdfSharp.PageSize.A5;
             XGraphics gfx_note = XGraphics.FromPdfPage(page2);
-            XFont font = new XFont("Verdana", 10, XFontStyle.Regular);
+            XFont font = new XFont("Verdana", 10, XFontStyleEx.Regular);
 
             XTextFormatter tf = new XTextFormatter(gfx_note);
             tf.DrawString("Bitte folgende Punkte beachten:\n\n• Unser Ziel: ein Gebiet in 4 Monaten durcharbeiten, dann die Karte zurückgeben\n• Bitte keine Karten aus der Hülle nehmen\n• Beschädigte oder verlorene Karten dem Gebietsdiener melden\n• Falls ein Wohnungsinhaber nicht mehr besucht werden möchte, bitte genaue Adressdaten dem Gebietsdiener melden\n• Adressen von Asylantenheimen, Altersheimen oder türkischen Personen notieren und dem Dienstaufseher melden\n• Grössere Überbauungen im Gebiet dem Dienstaufseher melden\n", font, XBrushes.Black, new XRect(0, page2.Height.Point / 4 * 3, page2.Width.Point, page2.Height.Point), XStringFormats.TopLeft);
