@@ -163,6 +163,9 @@ namespace Area_Manager
         {
             //reload current page
             proclaimer_area_list_activate = false;
+            int proclaimer_index = proclaimer_list.SelectedIndex;
+            proclaimer_list.ItemsSource = CreateProclaimerList();
+            proclaimer_list.SelectedIndex = proclaimer_index;
             int index = proclaimer_area_list.SelectedIndex;
             proclaimer_area_list.ItemsSource = CreateProclaimerAreaList();
             proclaimer_area_list.SelectedIndex = index;

@@ -168,6 +168,11 @@ namespace Area_Manager
 
         private void Delete_button_Click(object sender, RoutedEventArgs e)
         {
+            if (MessageBox.Show("Verkündiger wirklich löschen?", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
+            {
+                File.Delete(path + "/" + old_prename + "_" + old_name + ".area");
+                Close();
+            }
         }
     }
 }
