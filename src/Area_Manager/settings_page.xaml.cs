@@ -145,12 +145,16 @@ namespace Area_Manager
 
         private void Create_png_Click(object sender, RoutedEventArgs e)
         {
-            var rasterizer = new GhostscriptRasterizer();
-            rasterizer.Open("C:/Area Manager/Anwil 1.pdf");
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            if (openFileDialog.ShowDialog() == true)
+            {
+                var rasterizer = new GhostscriptRasterizer();
+                rasterizer.Open(openFileDialog.FileName);
 
-            var img = rasterizer.GetPage(100, 100, 0);
-            img.Save(@"C:/Area Manager/Anwil 1.png",
-            ImageFormat.Png);
+                var img = rasterizer.GetPage(100, 100, 0);
+                img.Save(Path.ChangeExtension(openFileDialog.FileName, ".png"),
+                ImageFormat.Png);
+            }
         }
 
         private void Converter_not_visit_Click(object sender, RoutedEventArgs e)

@@ -26,7 +26,7 @@ namespace Area_Manager
             XImage image;
             try
             {
-                image = XImage.FromFile("C:/Users/Lorronia Elvinor/Downloads/Drareza 3 (3).pdf");
+                image = XImage.FromFile(path + "/" + Area + "/2-JPEG/" + Area + Nummber + "-Detail-1.jpg");
                 gfx.RotateTransform(90);
                 gfx.DrawImage(image, 0, -407, 587, 399);
             }
@@ -34,7 +34,7 @@ namespace Area_Manager
             {
                 try
                 {
-                    image = XImage.FromFile("C:/Users/Lorronia Elvinor/Downloads/Drareza 3 (3).pdf");
+                    image = XImage.FromFile(path + "/" + Area + "/2-JPEG/" + Area + " " + Nummber + "-Detail-1.jpg");
                     gfx.RotateTransform(90);
                     gfx.DrawImage(image, 0, -407, 587, 399);
                 }
@@ -42,8 +42,8 @@ namespace Area_Manager
                 {
                     try
                     {
-                        Nummber.Split(' ');
-                        image = XImage.FromFile("C:/Users/Lorronia Elvinor/Downloads/Drareza 3 (3).pdf");
+                        string[] temp_Nummer = Nummber.Split(' ');
+                        image = XImage.FromFile(path + "/" + Area + "/2-JPEG/" + Area + " " + temp_Nummer[0] + temp_Nummer[1] + "-Detail-1.jpg");
                         gfx.RotateTransform(90);
                         gfx.DrawImage(image, 0, -407, 587, 399);
                     }

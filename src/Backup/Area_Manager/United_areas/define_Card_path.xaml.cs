@@ -126,6 +126,12 @@ namespace Area_Manager
         }
         private void Browse_Click(object sender, RoutedEventArgs e)
         {
+            var dialog = new System.Windows.Forms.FolderBrowserDialog();
+            dialog.SelectedPath = this.home_path.Text;
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                this.home_path.Text = dialog.SelectedPath;
+            }
         }
     }
 }
