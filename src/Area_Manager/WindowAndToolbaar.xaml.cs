@@ -78,6 +78,7 @@ namespace Area_Manager
             button_proclaimer.Background = Brushes.LightGray;
             button_settings.Background = Brushes.LightGray;
             button_statistics.Background = Brushes.LightGray;
+            button_not_visit.Background = Brushes.LightGray;
 
             StreamReader reader = new StreamReader(path_2 + "/default_path.area", System.Text.Encoding.GetEncoding(1252));
             default_path = reader.ReadToEnd();
@@ -86,6 +87,9 @@ namespace Area_Manager
 
         private void Button_not_visit_Click(object sender, RoutedEventArgs e)
         {
+            reset_buttons_color();
+            button_not_visit.Background = Brushes.DimGray;
+            MainContent.Content = new not_visit_page(default_path);
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Area_Manager
         string path = "/Users/" + Environment.UserName + "/Area Manager/area data";
         string path_1 = "/Users/" + Environment.UserName + "/Area Manager/proclaimer data";
         string path_2 = "/Users/" + Environment.UserName + "/Area Manager/programm data";
+        string path_3 = "/Users/" + Environment.UserName + "/Area Manager/not visit data";
         public settings_page(string default_Path)
         {
             InitializeComponent();
@@ -159,6 +160,47 @@ namespace Area_Manager
 
         private void Converter_not_visit_Click(object sender, RoutedEventArgs e)
         {
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.ShowDialog();
+
+            string[] read_array;
+            string path_file = openFileDialog.FileName;
+            if (MessageBox.Show("Wirklich neue Nicht-besuchen-Adressen konvertieren? Alte Adressen werden gelöscht", "löschen?",
+                MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
+            {
+                Cursor = System.Windows.Input.Cursors.Wait;
+                try
+                {
+                    int number_of_people = File.ReadLines(path_file).Count();
+                    if (!Directory.Exists(path_3))
+                    {
+                        Directory.CreateDirectory(path_3);
+                    }
+
+                    DirectoryInfo directory = new DirectoryInfo(path_3);
+                    foreach (FileInfo file in directory.GetFiles())
+                    {
+                        file.Delete();
+                    }
+
+                    StreamReader reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
+                    read_array = reader.ReadLine().Split(';');
+                    for (int count_one = 1; count_one < number_of_people; count_one++)
+                    {
+                        read_array = reader.ReadLine().Split(';');
+
+                        StreamWriter writer = new StreamWriter(path_3 + "/" + count_one + ".area", false, System.Text.Encoding.GetEncoding(1252));
+                        writer.WriteLine(read_array[0] + ";" + read_array[1] + ";" + read_array[2] + ";" + read_array[3] + ";");
+                        writer.Close();
+                    }
+                    reader.Close();
+
+                }
+                catch
+                {
+                }
+                Cursor = System.Windows.Input.Cursors.Arrow;
+            }
         }
 
         private void Card_path_define_Click(object sender, RoutedEventArgs e)
