@@ -98,6 +98,10 @@ namespace Area_Manager
         private void Give_back_button_Click(object sender, RoutedEventArgs e)
         {
             Area current = (Area)proclaimer_area_list.SelectedItem;
+            if (current == null)
+            {
+                return;
+            }
             Return return_page = new Return(current.area, current.number, path_1);
             return_page.ShowDialog();
             if (!return_page.Abort)
@@ -110,6 +114,10 @@ namespace Area_Manager
         {
             //öffne seite edit_proclaimer.xaml
             Proclaimer current_proclaimer = (Proclaimer)proclaimer_list.SelectedItem;
+            if (current_proclaimer == null)
+            {
+                return;
+            }
             edit_proclaimer edit_page = new edit_proclaimer(
                                                             current_proclaimer.prename,
                                                             current_proclaimer.name
@@ -147,6 +155,10 @@ namespace Area_Manager
                     for (int i = 1; i < container.Count(); i++)
                     {
                         streamWriter.Write(container[i]);
+                    }
+                    if (container.Skip(1).All(line => line.Trim() == ""))
+                    {
+                        streamWriter.Write(current_area.area + ";" + current_area.number + ";;;;;\n");
                     }
                     streamWriter.Close();
                     reload();

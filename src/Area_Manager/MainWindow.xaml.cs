@@ -130,6 +130,7 @@ namespace Area_Manager
         {
             StreamReader sr = new StreamReader(path + "/admin.area", System.Text.Encoding.GetEncoding(1252));
             string[] admins = sr.ReadToEnd().Split('\n');
+            sr.Close();
             foreach (string admin in admins)
             {
                 string[] admin_details = admin.Split(';');

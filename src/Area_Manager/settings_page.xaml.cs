@@ -32,7 +32,10 @@ namespace Area_Manager
         private void Converter_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.ShowDialog();
+            if (openFileDialog.ShowDialog() != true)
+            {
+                return;
+            }
             
             Cursor = System.Windows.Input.Cursors.Wait;
             string[] read_array;
@@ -78,6 +81,7 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = System.Windows.Input.Cursors.Arrow;
             }
@@ -86,7 +90,10 @@ namespace Area_Manager
         private void Converter_proclaimer_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.ShowDialog();
+            if (openFileDialog.ShowDialog() != true)
+            {
+                return;
+            }
 
             string[] read_array;
             string path_file = openFileDialog.FileName;
@@ -124,6 +131,7 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = System.Windows.Input.Cursors.Arrow;
             }
@@ -161,7 +169,10 @@ namespace Area_Manager
         private void Converter_not_visit_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.ShowDialog();
+            if (openFileDialog.ShowDialog() != true)
+            {
+                return;
+            }
 
             string[] read_array;
             string path_file = openFileDialog.FileName;
@@ -198,6 +209,7 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = System.Windows.Input.Cursors.Arrow;
             }

@@ -233,7 +233,7 @@ namespace Area_Manager
             int charactersOnPage = 0;
             int linesPerPage = 0;
             ev.Graphics.MeasureString(stringToPrint, printFont, ev.MarginBounds.Size, StringFormat.GenericTypographic, out charactersOnPage, out linesPerPage);
-            ev.Graphics.DrawString(stringToPrint, printFont, System.Drawing.Brushes.Black, 0, 0);
+            ev.Graphics.DrawString(stringToPrint, printFont, System.Drawing.Brushes.Black, ev.MarginBounds, StringFormat.GenericTypographic);
             stringToPrint = stringToPrint.Substring(charactersOnPage);
             ev.HasMorePages = stringToPrint.Length > 0;
         }

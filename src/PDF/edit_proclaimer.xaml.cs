@@ -110,12 +110,12 @@ namespace Area_Manager
                     writer.Write(prename_text.Text + ";" + name_text.Text + ";" + e_mail_text.Text + ";" + right_combobox.Text + ";" + "\n");
                     writer.Close();
 
-                    if (password_box.IsEnabled && password_box.Password != "")
+                    if (!password_box.IsEnabled || password_box.Password != "")
                     {
                         StreamReader loggin_reader = new StreamReader(path_1 + "/admin.area", Encoding.GetEncoding(1252));
                         string loggins = loggin_reader.ReadToEnd();
                         loggin_reader.Close();
-                        string[] logginsS = loggins.Split('\n');
+                        string[] logginsS = loggins.Split('\n').Where(loggin => password_box.IsEnabled || loggin.Split(';')[0] != prename_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + name_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue")).ToArray();
 
                         StreamWriter loggin_writer = new StreamWriter(path_1 + "/admin.area", false, Encoding.GetEncoding(1252));
                         bool done = false;
@@ -140,7 +140,7 @@ namespace Area_Manager
                                 }
                             }
                         }
-                        if (!done)
+                        if (!done && password_box.IsEnabled)
                         {
                             loggin_writer.Write("\n" + prename_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + name_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + ";" + password_box.Password + ";");
                         }

@@ -10,7 +10,7 @@ namespace Area_Manager
 {
     public partial class oldes_editing : Window
     {
-        string path = "/Area Manager/area data";
+        string path = "/Users/" + System.Environment.UserName + "/Area Manager/area data";
 
         string default_path;
         public oldes_editing(string default_Path)
@@ -128,8 +128,16 @@ namespace Area_Manager
 
         private void Assing_button_Click(object sender, RoutedEventArgs e)
         {
+            if (area_list.SelectedItem == null)
+            {
+                return;
+            }
             Assing a = new Assing();
             a.ShowDialog();
+            if (a.Abort)
+            {
+                return;
+            }
 
             Area selectedArea = (Area)area_list.SelectedItem;
             string history = "";

@@ -91,6 +91,10 @@ namespace Area_Manager
 
         private void Assing_button_Click(object sender, RoutedEventArgs e)
         {
+            if (area_list.SelectedItem == null)
+            {
+                return;
+            }
             Assing a = new Assing();
             a.ShowDialog();
             if (!a.Abort)

@@ -14,9 +14,9 @@ namespace Area_Manager
     /// </summary>
     public partial class settings : Window {
         private string default_path;
-        private string path = "/Area Manager/area data";
-        private string path_1 = "/Area Manager/proclaimer data";
-        private string path_2 = "/Area Manager/programm data";
+        private string path = "/Users/" + Environment.UserName + "/Area Manager/area data";
+        private string path_1 = "/Users/" + Environment.UserName + "/Area Manager/proclaimer data";
+        private string path_2 = "/Users/" + Environment.UserName + "/Area Manager/programm data";
 
         public settings(string default_Path)
         {
@@ -71,7 +71,10 @@ namespace Area_Manager
         private void Converter_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog dialog = new OpenFileDialog();
-            dialog.ShowDialog();
+            if (dialog.ShowDialog() != true)
+            {
+                return;
+            }
             string[] container;
             string file = dialog.FileName;
             if (MessageBox.Show("Wirklich neue Gebiete konvertieren? Alte Gebiete und Zuteilungen werden gelöscht", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
@@ -116,7 +119,7 @@ namespace Area_Manager
                 }
                 catch
                 {
-
+                    MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = Cursors.Arrow;
             }
@@ -125,7 +128,10 @@ namespace Area_Manager
         private void Converter_proclaimer_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog dialog = new OpenFileDialog();
-            dialog.ShowDialog();
+            if (dialog.ShowDialog() != true)
+            {
+                return;
+            }
             string[] container;
             string file = dialog.FileName;
             if (MessageBox.Show("Wirklich neue Verkündiger konvertieren? Alte Verkündiger und Zuteilungen werden gelöscht", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
@@ -159,7 +165,7 @@ namespace Area_Manager
                 }
                 catch
                 {
-
+                    MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = Cursors.Arrow;
             }

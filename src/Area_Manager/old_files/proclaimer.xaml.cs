@@ -15,8 +15,8 @@ namespace Area_Manager
     public partial class proclaimer : Window
     {
         string default_path;
-        string path = "/Area Manager/proclaimer data"; //string: enthält Daten für alle Verkünder, Daten pro Datei: Vorname;Name;Email;Rechte
-        string path_1 = "/Area Manager/area data"; //string: enthält alle Gebiet-Dateien, Daten pro Datei: (Gebiet-Name, Gebiets-Nummer, Verkünder Vorname Name, Ausgabe-Datum, Rückgabe-Datum);
+        string path = "/Users/" + Environment.UserName + "/Area Manager/proclaimer data"; //string: enthält Daten für alle Verkünder, Daten pro Datei: Vorname;Name;Email;Rechte
+        string path_1 = "/Users/" + Environment.UserName + "/Area Manager/area data"; //string: enthält alle Gebiet-Dateien, Daten pro Datei: (Gebiet-Name, Gebiets-Nummer, Verkünder Vorname Name, Ausgabe-Datum, Rückgabe-Datum);
         public proclaimer(string default_Path)
         {
             InitializeComponent();
@@ -75,6 +75,7 @@ namespace Area_Manager
             {
                 StreamReader sr = new StreamReader(file.FullName, System.Text.Encoding.GetEncoding(1252));
                 area_data = sr.ReadLine().Split(';');
+                sr.Close();
 
                 List.Add(new Proclaimer() { prename = area_data[0], name = area_data[1], e_mail = area_data[2], rights = area_data[3] });
             }
@@ -91,6 +92,7 @@ namespace Area_Manager
             {
                 StreamReader sr = new StreamReader(file.FullName, System.Text.Encoding.GetEncoding(1252));
                 area_data = sr.ReadLine().Split(';');
+                sr.Close();
                 if (area_data[2] == (proclaimer_list.SelectedItem as Proclaimer).prename + " " + (proclaimer_list.SelectedItem as Proclaimer).name && area_data[4] == "")
                 {
                     area_List.Add(new Area() { area = area_data[0], number = area_data[1], give_date = area_data[3] });
@@ -166,6 +168,10 @@ namespace Area_Manager
                     for(int i = 1; i < lines.Count(); i++)
                     {
                         sw.Write(lines[i]);
+                    }
+                    if (lines.Skip(1).All(line => line.Trim() == ""))
+                    {
+                        sw.Write(current_proclaimer.area + ";" + current_proclaimer.number + ";;;;;\n");
                     }
                     sw.Close();
                     proclaimer delete = new proclaimer(default_path);

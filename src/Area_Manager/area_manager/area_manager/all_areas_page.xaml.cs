@@ -128,6 +128,10 @@ namespace Area_Manager
 
         private void Assing_button_Click(object sender, RoutedEventArgs e)
         {
+            if (area_list.SelectedItem == null)
+            {
+                return;
+            }
             Assing sAssing = new Assing();
             sAssing.ShowDialog();
             if (!sAssing.Abort)
@@ -150,6 +154,10 @@ namespace Area_Manager
         private void Give_back_button_Click(object sender, RoutedEventArgs e)
         {
             Area temp_A = (Area)area_list.SelectedItem;
+            if (temp_A == null)
+            {
+                return;
+            }
             Return sReturn = new Return(temp_A.area, temp_A.number, path);
             sReturn.ShowDialog();
             if (!sReturn.Abort)
@@ -161,6 +169,10 @@ namespace Area_Manager
         private void Delete_button_Click(object sender, RoutedEventArgs e)
         {
             Area temp_A = (Area)area_list.SelectedItem;
+            if (temp_A == null)
+            {
+                return;
+            }
             if (MessageBox.Show("Zuteilung wirklich löschen?", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes) {
                 var read = new StreamReader(path + "/" + temp_A.area + "_" + temp_A.number + ".area", Encoding.GetEncoding(1252));
                 string[] readed = read.ReadToEnd().Split('\n');
@@ -174,6 +186,10 @@ namespace Area_Manager
                         write.Write("\n");
                     }
                 }
+                if (readed.Skip(1).All(line => line.Trim() == ""))
+                {
+                    write.Write(temp_A.area + ";" + temp_A.number + ";;;;;\n");
+                }
                 write.Close();
                 reload();
             }
@@ -185,7 +201,7 @@ namespace Area_Manager
             int selected = area_list.SelectedIndex;
             area_list.ItemsSource = CreateAreaList();
             area_list.SelectedIndex = selected;
-            if (((Area)area_list.SelectedItem).date == null)
+            if (area_list.SelectedItem != null && ((Area)area_list.SelectedItem).date == null)
             {
                 give_back_button.Visibility = Visibility.Visible;
                 delete_button.Visibility = Visibility.Visible;

@@ -38,7 +38,9 @@ namespace Area_Manager
             DirectoryInfo dirInfo = new DirectoryInfo(path);
             foreach (var file in dirInfo.GetFiles())
             {
-                var read = new StreamReader(file.FullName, Encoding.GetEncoding(1252)).ReadLine().Split(';');
+                var reader = new StreamReader(file.FullName, Encoding.GetEncoding(1252));
+                var read = reader.ReadLine().Split(';');
+                reader.Close();
                 tempP.Add(new Proclaimer() { prename = read[0], name = read[1], e_mail = read[2], rights = read[3] });
             }
             List<string> temp = new List<string>();

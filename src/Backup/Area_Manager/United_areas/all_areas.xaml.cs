@@ -11,7 +11,7 @@ namespace Area_Manager
 
     public partial class all_areas : Window
     {
-        private string path = "/Area Manager/area data";
+        private string path = "/Users/" + Environment.UserName + "/Area Manager/area data";
         private string default_path;
         public all_areas(string default_Path)
         {
@@ -152,6 +152,10 @@ namespace Area_Manager
 
         private void Assing_button_Click(object sender, RoutedEventArgs e)
         {
+            if (this.area_list.SelectedItem == null)
+            {
+                return;
+            }
             Assing assing = new Assing();
             assing.ShowDialog();
             if (!assing.Abort)
@@ -204,6 +208,10 @@ namespace Area_Manager
                     {
                         sW.Write("\n");
                     }
+                }
+                if (lines.Skip(1).All(line => line.Trim() == ""))
+                {
+                    sW.Write(myArea.area + ";" + myArea.number + ";;;;;\n");
                 }
                 sW.Close();
                 all_areas all_Areas = new all_areas(this.default_path);
