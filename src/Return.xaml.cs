@@ -79,7 +79,7 @@ namespace Area_Manager
                 strReader_1.Close();
 
                 string[] divided_date = date_picker.ToString().Split(' ')[0].Split('.');
-                string sqlformat_date = divided_date[1] + "." + divided_date[0] + "." + divided_date[2];
+                string stored_format_date = divided_date[1] + "." + divided_date[0] + "." + divided_date[2];
                 DateTime giveDate = new DateTime(
                                         Convert.ToInt16(divided_date[2]),
                                         Convert.ToInt16(divided_date[1]),
@@ -103,7 +103,7 @@ namespace Area_Manager
                                             active_area_1[1] + ";" +
                                             active_area_1[2] + ";" +
                                             active_area_1[3] + ";" +
-                                            sqlformat_date + ";" +
+                                            stored_format_date + ";" +
                                             shordiscription.SelectionBoxItem +
                                             notes_textbox.Text + ";"
                         );

@@ -103,7 +103,7 @@ namespace Area_Manager
                 Cursor = System.Windows.Input.Cursors.Wait;
                 try
                 {
-                    int number_of_cards = File.ReadLines(path_file).Count();
+                    int number_of_proclaimers = File.ReadLines(path_file).Count();
                     if (!Directory.Exists(path_1))
                     {
                         Directory.CreateDirectory(path_1);
@@ -117,7 +117,7 @@ namespace Area_Manager
 
                     StreamReader reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
                     read_array = reader.ReadLine().Split(';');
-                    for (int count_one = 1; count_one < number_of_cards; count_one++)
+                    for (int count_one = 1; count_one < number_of_proclaimers; count_one++)
                     {
                         read_array = reader.ReadLine().Split(';');
 

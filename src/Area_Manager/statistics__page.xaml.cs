@@ -118,7 +118,7 @@ namespace Area_Manager
             List<Area> oldes_card = new List<Area>();
             string[] splitted_area;
             StreamReader reader_gebiete;
-            TimeSpan ten_month = new TimeSpan(120, 0, 0, 0);
+            TimeSpan four_months = new TimeSpan(120, 0, 0, 0);
             DateTime storage_date_today = new DateTime();
             storage_date_today = DateTime.Now;
 
@@ -140,7 +140,7 @@ namespace Area_Manager
                         DateTime selected_date = new DateTime(Convert.ToInt16(time_span_splitted[2]), Convert.ToInt16(time_span_splitted[0]), Convert.ToInt16(time_span_splitted[1]));
                         TimeSpan time_span = new TimeSpan();
                         time_span = storage_date_today - selected_date;
-                        if (time_span.TotalDays > ten_month.TotalDays)
+                        if (time_span.TotalDays > four_months.TotalDays)
                         {
                             double months = Math.Truncate(Convert.ToDouble(time_span.Days / 30));
                             double days = time_span.Days - (months * 30);
@@ -160,7 +160,7 @@ namespace Area_Manager
             List<Area> oldes_card = new List<Area>();
             string[] splitted_area;
             StreamReader reader_gebiete;
-            TimeSpan ten_month = new TimeSpan(120, 0, 0, 0);
+            TimeSpan four_months = new TimeSpan(120, 0, 0, 0);
             DateTime storage_date_today = new DateTime();
             storage_date_today = DateTime.Now;
 
@@ -182,7 +182,7 @@ namespace Area_Manager
                         DateTime selected_date = new DateTime(Convert.ToInt16(time_span_splitted[2]), Convert.ToInt16(time_span_splitted[0]), Convert.ToInt16(time_span_splitted[1]));
                         TimeSpan time_span = new TimeSpan();
                         time_span = storage_date_today - selected_date;
-                        if (time_span.TotalDays > ten_month.TotalDays)
+                        if (time_span.TotalDays > four_months.TotalDays)
                         {
                             double months = Math.Truncate(Convert.ToDouble(time_span.Days / 30));
                             double days = time_span.Days - (months * 30);

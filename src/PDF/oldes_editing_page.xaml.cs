@@ -50,20 +50,20 @@ namespace Area_Manager
             {
                 Area selectedItem = (Area)area_list.SelectedItem;
                 string[] temp = selectedItem.number.Split(' ');
-                string temp_path = "";
+                string spaceless_number = "";
                 for (int i = 0; i < temp.Length; i++)
                 {
-                    temp_path += temp[i];
+                    spaceless_number += temp[i];
                 }
                 try
                 {
-                    aktuell_area_detail.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + temp_path + "-Detail-1.jpg"));
+                    aktuell_area_detail.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + spaceless_number + "-Detail-1.jpg"));
                 }
                 catch
                 {
                     try
                     {
-                        aktuell_area_detail.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + " " + temp_path + "-Detail-1.jpg"));
+                        aktuell_area_detail.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + " " + spaceless_number + "-Detail-1.jpg"));
                     }
                     catch
                     {
@@ -73,13 +73,13 @@ namespace Area_Manager
                 }
                 try
                 {
-                    aktuell_area_overview.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + temp_path + "-Übersicht-1.jpg"));
+                    aktuell_area_overview.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + spaceless_number + "-Übersicht-1.jpg"));
                 }
                 catch
                 {
                     try
                     {
-                        aktuell_area_overview.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + " " + temp_path + "-Übersicht-1.jpg"));
+                        aktuell_area_overview.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(default_path + "/" + selectedItem.area + "/2-JPEG/" + selectedItem.area + " " + spaceless_number + "-Übersicht-1.jpg"));
                     }
                     catch
                     {

@@ -70,14 +70,14 @@ namespace Area_Manager
                 Directory.CreateDirectory(path);
             }
             DirectoryInfo di = new DirectoryInfo(path);
-            string[] area_data;
+            string[] proclaimer_data;
             foreach (FileInfo file in di.GetFiles())
             {
                 StreamReader sr = new StreamReader(file.FullName, System.Text.Encoding.GetEncoding(1252));
-                area_data = sr.ReadLine().Split(';');
+                proclaimer_data = sr.ReadLine().Split(';');
                 sr.Close();
 
-                List.Add(new Proclaimer() { prename = area_data[0], name = area_data[1], e_mail = area_data[2], rights = area_data[3] });
+                List.Add(new Proclaimer() { prename = proclaimer_data[0], name = proclaimer_data[1], e_mail = proclaimer_data[2], rights = proclaimer_data[3] });
             }
 
             return List.OrderBy(o => o.name).ToList();
@@ -116,18 +116,18 @@ namespace Area_Manager
 
         private void Give_back_button_Click(object sender, RoutedEventArgs e)
         {
-            Area current_proclaimer = proclaimer_area_list.SelectedItem as Area;
-            if (current_proclaimer == null)
+            Area current_area = proclaimer_area_list.SelectedItem as Area;
+            if (current_area == null)
             {
                 return;
             }
-            Return thief = new Return(current_proclaimer.area, current_proclaimer.number, path_1);
-            thief.ShowDialog();
-            if (!thief.Abort)
+            Return return_page = new Return(current_area.area, current_area.number, path_1);
+            return_page.ShowDialog();
+            if (!return_page.Abort)
             {
-                proclaimer back = new proclaimer(default_path);
+                proclaimer proclaimer_List = new proclaimer(default_path);
                 Close();
-                back.Show();
+                proclaimer_List.Show();
             }
         }
 
@@ -156,27 +156,27 @@ namespace Area_Manager
 
         private void Delete_button_Click(object sender, RoutedEventArgs e)
         {
-            Area current_proclaimer = proclaimer_area_list.SelectedItem as Area;
+            Area current_area = proclaimer_area_list.SelectedItem as Area;
             try
             {
                 if (MessageBox.Show("Zuteilung wirklich löschen?", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
                 {
-                    StreamReader sr = new StreamReader(path_1 + "/" + current_proclaimer.area + "_" + current_proclaimer.number + ".area", System.Text.Encoding.GetEncoding(1252));
+                    StreamReader sr = new StreamReader(path_1 + "/" + current_area.area + "_" + current_area.number + ".area", System.Text.Encoding.GetEncoding(1252));
                     string[] lines = sr.ReadToEnd().Split('\n');
                     sr.Close();
-                    StreamWriter sw = new StreamWriter(path_1 + "/" + current_proclaimer.area + "_" + current_proclaimer.number + ".area", false, System.Text.Encoding.GetEncoding(1252));
+                    StreamWriter sw = new StreamWriter(path_1 + "/" + current_area.area + "_" + current_area.number + ".area", false, System.Text.Encoding.GetEncoding(1252));
                     for(int i = 1; i < lines.Count(); i++)
                     {
                         sw.Write(lines[i]);
                     }
                     if (lines.Skip(1).All(line => line.Trim() == ""))
                     {
-                        sw.Write(current_proclaimer.area + ";" + current_proclaimer.number + ";;;;;\n");
+                        sw.Write(current_area.area + ";" + current_area.number + ";;;;;\n");
                     }
                     sw.Close();
-                    proclaimer delete = new proclaimer(default_path);
+                    proclaimer proclaimer_List = new proclaimer(default_path);
                     Close();
-                    delete.Show();
+                    proclaimer_List.Show();
                 }
             }
             catch { }

@@ -36,16 +36,16 @@ namespace Area_Manager
 
         private void Button_proclaimer_Click(object sender, RoutedEventArgs e)
         {
-            proclaimer tuktuk = new proclaimer(this.default_path);
+            proclaimer proclaimer = new proclaimer(this.default_path);
             this.Close();
-            tuktuk.Show();
+            proclaimer.Show();
         }
 
         private void Button_settings_Click(object sender, RoutedEventArgs e)
         {
-            settings tuktuk = new settings(this.default_path);
+            settings settings = new settings(this.default_path);
             this.Close();
-            tuktuk.Show();
+            settings.Show();
         }
 
         private void Button_logout_Click(object sender, RoutedEventArgs e)
@@ -73,20 +73,20 @@ namespace Area_Manager
                     sR.Close();
                     continue;
                 }
-                var lines = line.Split(';');
-                if (lines[4] != "" && lines[3] != "")
+                var fields = line.Split(';');
+                if (fields[4] != "" && fields[3] != "")
                 {
-                    var datum = lines[4].Split('.');
+                    var datum = fields[4].Split('.');
                     var datum_ = new DateTime(Convert.ToInt16(datum[2]), Convert.ToInt16(datum[0]), Convert.ToInt16(datum[1]));
-                    var datum2 = lines[3].Split('.');
+                    var datum2 = fields[3].Split('.');
                     var datum2_ = new DateTime(Convert.ToInt16(datum2[2]), Convert.ToInt16(datum2[0]), Convert.ToInt16(datum2[1]));
-                    areaList.Add(new Area { area = lines[0], number = lines[1], date = datum_.Day.ToString() + "." + datum_.Month.ToString() + "." + datum_.Year.ToString(), date_ = datum_, give_date = datum2_.Day.ToString() + "." + datum2_.Month.ToString() + "." + datum2_.Year.ToString(), give_date_ = datum2_, proclaimer = lines[2], notes = lines[5] });
+                    areaList.Add(new Area { area = fields[0], number = fields[1], date = datum_.Day.ToString() + "." + datum_.Month.ToString() + "." + datum_.Year.ToString(), date_ = datum_, give_date = datum2_.Day.ToString() + "." + datum2_.Month.ToString() + "." + datum2_.Year.ToString(), give_date_ = datum2_, proclaimer = fields[2], notes = fields[5] });
                 }
-                else if (lines[4] == "" && lines[3] != "")
+                else if (fields[4] == "" && fields[3] != "")
                 {
-                    var datum = lines[3].Split('.');
+                    var datum = fields[3].Split('.');
                     var datum_ = new DateTime(Convert.ToInt16(datum[2]), Convert.ToInt16(datum[0]), Convert.ToInt16(datum[1]));
-                    areaList.Add(new Area { area = lines[0], number = lines[1], give_date = datum_.Day.ToString() + "." + datum_.Month.ToString() + "." + datum_.Year.ToString(), give_date_ = datum_, proclaimer = lines[2], notes = lines[5] });
+                    areaList.Add(new Area { area = fields[0], number = fields[1], give_date = datum_.Day.ToString() + "." + datum_.Month.ToString() + "." + datum_.Year.ToString(), give_date_ = datum_, proclaimer = fields[2], notes = fields[5] });
                 }
 
                 sR.Close();
@@ -161,15 +161,15 @@ namespace Area_Manager
             if (!assing.Abort)
             {
                 Area myArea = (Area)this.area_list.SelectedItem;
-                string note = "";
+                string history = "";
                 if (File.Exists(this.path + "/" + myArea.area + "_" + myArea.number + ".area"))
                 {
                     StreamReader sR = new StreamReader(this.path + "/" + myArea.area + "_" + myArea.number + ".area", Encoding.GetEncoding(1252));
-                    note = sR.ReadToEnd();
+                    history = sR.ReadToEnd();
                     sR.Close();
                 }
                 StreamWriter sW = new StreamWriter(this.path + "/" + myArea.area + "_" + myArea.number + ".area", false, Encoding.GetEncoding(1252));
-                sW.Write(myArea.area + ";" + myArea.number + ";" + assing.Name_proclaimer + ";" + assing.Date + ";;" + assing.Note + ";\n" + note);
+                sW.Write(myArea.area + ";" + myArea.number + ";" + assing.Name_proclaimer + ";" + assing.Date + ";;" + assing.Note + ";\n" + history);
                 sW.Close();
                 all_areas all_Areas = new all_areas(this.default_path);
                 this.Close();

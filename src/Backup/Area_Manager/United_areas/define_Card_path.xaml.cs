@@ -17,20 +17,20 @@ namespace Area_Manager
             if (File.Exists(this.path + "Path_Card_1.area"))
             {
                 StreamReader sR = new StreamReader(this.path + "Path_Card_1.area", Encoding.GetEncoding(1252));
-                var lines = sR.ReadToEnd().Split(';');
+                var fields = sR.ReadToEnd().Split(';');
                 sR.Close();
-                this.own_content.Text = lines[0];
-                this.own_content_card_1.Text = lines[1];
-                this.own_content_2_card_1.Text = lines[2];
-                if (lines[3] == ".jpeg")
+                this.own_content.Text = fields[0];
+                this.own_content_card_1.Text = fields[1];
+                this.own_content_2_card_1.Text = fields[2];
+                if (fields[3] == ".jpeg")
                 {
                     this.filetype_1.SelectedIndex = 0;
                 }
-                else if (lines[3] == ".png")
+                else if (fields[3] == ".png")
                 {
                     this.filetype_1.SelectedIndex = 1;
                 }
-                else if (lines[3] == ".pdf")
+                else if (fields[3] == ".pdf")
                 {
                     this.filetype_1.SelectedIndex = 2;
                 }
@@ -38,21 +38,21 @@ namespace Area_Manager
             if (File.Exists(this.path + "Path_Card_2.area"))
             {
                 StreamReader sR = new StreamReader(this.path + "Path_Card_2.area", Encoding.GetEncoding(1252));
-                var lines = sR.ReadToEnd().Split(';');
+                var fields = sR.ReadToEnd().Split(';');
                 sR.Close();
                 this.Nummber_of_cards.SelectedIndex = 1;
-                this.own_content.Text = lines[0];
-                this.own_content_card_2.Text = lines[1];
-                this.own_content_2_card_2.Text = lines[2];
-                if (lines[3] == ".jpeg")
+                this.own_content.Text = fields[0];
+                this.own_content_card_2.Text = fields[1];
+                this.own_content_2_card_2.Text = fields[2];
+                if (fields[3] == ".jpeg")
                 {
                     this.filetype_2.SelectedIndex = 0;
                 }
-                else if (lines[3] == ".png")
+                else if (fields[3] == ".png")
                 {
                     this.filetype_2.SelectedIndex = 1;
                 }
-                else if (lines[3] == ".pdf")
+                else if (fields[3] == ".pdf")
                 {
                     this.filetype_2.SelectedIndex = 2;
                 }
