@@ -25,7 +25,6 @@ namespace Area_Manager
             set
             {
                 abort = value;
-                return;
             }
         }
         private bool abort = true;

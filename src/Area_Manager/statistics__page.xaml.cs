@@ -28,7 +28,6 @@ namespace Area_Manager
             this.default_path = default_Path;
             time_spawn.SelectedIndex = 0;
 
-            storage_date_today = new DateTime();
             storage_date_today = DateTime.Now;
 
             refresh_statistic();
@@ -119,8 +118,7 @@ namespace Area_Manager
             string[] splitted_area;
             StreamReader reader_gebiete;
             TimeSpan four_months = new TimeSpan(120, 0, 0, 0);
-            DateTime storage_date_today = new DateTime();
-            storage_date_today = DateTime.Now;
+            DateTime storage_date_today = DateTime.Now;
 
             if (!Directory.Exists(path))
             {
@@ -138,8 +136,7 @@ namespace Area_Manager
                     {
                         string[] time_span_splitted = splitted_area[3].Split('.');
                         DateTime selected_date = new DateTime(Convert.ToInt16(time_span_splitted[2]), Convert.ToInt16(time_span_splitted[0]), Convert.ToInt16(time_span_splitted[1]));
-                        TimeSpan time_span = new TimeSpan();
-                        time_span = storage_date_today - selected_date;
+                        TimeSpan time_span = storage_date_today - selected_date;
                         if (time_span.TotalDays > four_months.TotalDays)
                         {
                             double months = Math.Truncate(Convert.ToDouble(time_span.Days / 30));
@@ -161,8 +158,7 @@ namespace Area_Manager
             string[] splitted_area;
             StreamReader reader_gebiete;
             TimeSpan four_months = new TimeSpan(120, 0, 0, 0);
-            DateTime storage_date_today = new DateTime();
-            storage_date_today = DateTime.Now;
+            DateTime storage_date_today = DateTime.Now;
 
             if (!Directory.Exists(path))
             {
@@ -180,8 +176,7 @@ namespace Area_Manager
                     {
                         string[] time_span_splitted = splitted_area[3].Split('.');
                         DateTime selected_date = new DateTime(Convert.ToInt16(time_span_splitted[2]), Convert.ToInt16(time_span_splitted[0]), Convert.ToInt16(time_span_splitted[1]));
-                        TimeSpan time_span = new TimeSpan();
-                        time_span = storage_date_today - selected_date;
+                        TimeSpan time_span = storage_date_today - selected_date;
                         if (time_span.TotalDays > four_months.TotalDays)
                         {
                             double months = Math.Truncate(Convert.ToDouble(time_span.Days / 30));
@@ -241,7 +236,7 @@ namespace Area_Manager
         private void write_in_tabel_lenght(string content, double width, StreamWriter writer)
         {
             int length_of_content = content.Length;
-            double length_of_front_of_content = Math.Truncate(Convert.ToDouble((width - length_of_content) / 2));
+            double length_of_front_of_content = Math.Truncate((width - length_of_content) / 2);
             for (int i_two = 0; i_two < length_of_front_of_content; i_two++)
             {
                 writer.Write(" ");

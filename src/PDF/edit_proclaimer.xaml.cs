@@ -56,7 +56,7 @@ namespace Area_Manager
                 {
                     password_box.Password = loggins[j].Split(';')[1];
                     password_confirm_box.Password = loggins[j].Split(';')[1];
-                };
+                }
             }
         }
 

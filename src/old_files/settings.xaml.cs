@@ -192,7 +192,7 @@ namespace Area_Manager
             {
                 StreamReader area_container = new StreamReader(file.FullName, Encoding.GetEncoding(1252));
                 string[] area_array = area_container.ReadLine().Split(';');
-                PDF_Creater temp = new PDF_Creater(area_array[0], area_array[1], default_path);
+                new PDF_Creater(area_array[0], area_array[1], default_path);
                 area_container.Close();
             }
 
