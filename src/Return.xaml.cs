@@ -109,6 +109,10 @@ namespace Area_Manager
                     for (int i = 1; i < container.Count(); i++)
                     {
                         streamWriter.Write(container[i]);
+                        if (i < container.Count() - 1)
+                        {
+                            streamWriter.Write("\n");
+                        }
                     }
                     streamWriter.Close();
                     abort = false;

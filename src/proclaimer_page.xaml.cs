@@ -155,6 +155,10 @@ namespace Area_Manager
                     for (int i = 1; i < container.Count(); i++)
                     {
                         streamWriter.Write(container[i]);
+                        if (i < container.Count() - 1)
+                        {
+                            streamWriter.Write("\n");
+                        }
                     }
                     if (container.Skip(1).All(line => line.Trim() == ""))
                     {
@@ -166,7 +170,7 @@ namespace Area_Manager
             }
             catch
             {
-                
+                MessageBox.Show("Die Zuteilung konnte nicht gelöscht werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
         }

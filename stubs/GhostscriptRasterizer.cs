@@ -1,5 +1,6 @@
 // Stand-in for Ghostscript.NET, which no package registry here serves.
 // Holds only what settings_page and settings call; the page is rendered by Docnet.Core (PDFium).
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
@@ -8,7 +9,7 @@ using Docnet.Core.Models;
 
 namespace Ghostscript.NET.Rasterizer
 {
-    public class GhostscriptRasterizer
+    public class GhostscriptRasterizer : IDisposable
     {
         private string file;
 
@@ -32,6 +33,12 @@ namespace Ghostscript.NET.Rasterizer
                 bitmap.UnlockBits(data);
                 return bitmap;
             }
+        }
+
+        // each GetPage opens and closes the document itself, so only the file name is let go
+        public void Dispose()
+        {
+            file = null;
         }
     }
 }

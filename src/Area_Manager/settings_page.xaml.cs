@@ -39,6 +39,8 @@ namespace Area_Manager
             
             Cursor = System.Windows.Input.Cursors.Wait;
             string[] read_array;
+            StreamReader reader = null;
+            StreamWriter writer = null;
             string path_file = openFileDialog.FileName;
             if (MessageBox.Show("Wirklich neue Gebiete konvertieren? Alte Gebiete und Zuteilungen werden gelöscht", "löschen?",
                 MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
@@ -58,7 +60,7 @@ namespace Area_Manager
                         file.Delete();
                     }
 
-                    StreamReader reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
+                    reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
                     read_array = reader.ReadLine().Split(';');
                     for (int count_one = 1; count_one < number_of_cards; count_one++)
                     {
@@ -71,7 +73,7 @@ namespace Area_Manager
                             reader_two.Close();
                         }
 
-                        StreamWriter writer = new StreamWriter(path + "/" + read_array[0] + "_" + read_array[1] +
+                        writer = new StreamWriter(path + "/" + read_array[0] + "_" + read_array[1] +
                         ".area", false, System.Text.Encoding.GetEncoding(1252));
                         writer.WriteLine(content_of_this_areas_file + read_array[0] + ";" + read_array[1] + ";" + read_array[4] + ";" + read_array[7] + ";" + read_array[8] + ";" + read_array[9] + ";");
                         writer.Close();
@@ -81,6 +83,8 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    reader?.Close();
+                    writer?.Close();
                     MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = System.Windows.Input.Cursors.Arrow;
@@ -96,6 +100,8 @@ namespace Area_Manager
             }
 
             string[] read_array;
+            StreamReader reader = null;
+            StreamWriter writer = null;
             string path_file = openFileDialog.FileName;
             if (MessageBox.Show("Wirklich neue Verkündiger konvertieren? Alte Verkündiger und Zuteilungen werden gelöscht", "löschen?",
                 MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
@@ -115,13 +121,13 @@ namespace Area_Manager
                         file.Delete();
                     }
 
-                    StreamReader reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
+                    reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
                     read_array = reader.ReadLine().Split(';');
                     for (int count_one = 1; count_one < number_of_proclaimers; count_one++)
                     {
                         read_array = reader.ReadLine().Split(';');
 
-                        StreamWriter writer = new StreamWriter(path_1 + "/" + read_array[0] + "_" + read_array[1] +
+                        writer = new StreamWriter(path_1 + "/" + read_array[0] + "_" + read_array[1] +
                         ".area", false, System.Text.Encoding.GetEncoding(1252));
                         writer.WriteLine(read_array[0] + ";" + read_array[1] + ";" + read_array[2] + ";" + read_array[4] + ";");
                         writer.Close();
@@ -131,6 +137,8 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    reader?.Close();
+                    writer?.Close();
                     MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = System.Windows.Input.Cursors.Arrow;
@@ -163,6 +171,8 @@ namespace Area_Manager
                 var img = rasterizer.GetPage(100, 100, 0);
                 img.Save(Path.ChangeExtension(openFileDialog.FileName, ".png"),
                 ImageFormat.Png);
+                img.Dispose();
+                rasterizer.Dispose();
             }
         }
 
@@ -175,6 +185,8 @@ namespace Area_Manager
             }
 
             string[] read_array;
+            StreamReader reader = null;
+            StreamWriter writer = null;
             string path_file = openFileDialog.FileName;
             if (MessageBox.Show("Wirklich neue Nicht-besuchen-Adressen konvertieren? Alte Adressen werden gelöscht", "löschen?",
                 MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
@@ -194,13 +206,13 @@ namespace Area_Manager
                         file.Delete();
                     }
 
-                    StreamReader reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
+                    reader = new StreamReader(path_file, System.Text.Encoding.GetEncoding(1252));
                     read_array = reader.ReadLine().Split(';');
                     for (int count_one = 1; count_one < number_of_people; count_one++)
                     {
                         read_array = reader.ReadLine().Split(';');
 
-                        StreamWriter writer = new StreamWriter(path_3 + "/" + count_one + ".area", false, System.Text.Encoding.GetEncoding(1252));
+                        writer = new StreamWriter(path_3 + "/" + count_one + ".area", false, System.Text.Encoding.GetEncoding(1252));
                         writer.WriteLine(read_array[0] + ";" + read_array[1] + ";" + read_array[2] + ";" + read_array[3] + ";");
                         writer.Close();
                     }
@@ -209,6 +221,8 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    reader?.Close();
+                    writer?.Close();
                     MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = System.Windows.Input.Cursors.Arrow;

@@ -47,10 +47,10 @@ namespace Area_Manager
             switch (time_spawn.SelectedIndex)
             {
                 case 0:
-                    last_time_statistic = new DateTime(storage_date_today.Year - 1, storage_date_today.Month, storage_date_today.Day);
+                    last_time_statistic = storage_date_today.Date.AddYears(-1);
                     break;
                 case 1:
-                    last_time_statistic = new DateTime(storage_date_today.Year - 2, storage_date_today.Month, storage_date_today.Day);
+                    last_time_statistic = storage_date_today.Date.AddYears(-2);
                     break;
                 case 2:
                     if (storage_date_today > new DateTime(storage_date_today.Year, 9, 1))

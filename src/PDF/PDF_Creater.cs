@@ -23,7 +23,7 @@ namespace Area_Manager
             PdfPage page = document.AddPage();
             page.Size = PdfSharp.PageSize.A5;
             XGraphics gfx = XGraphics.FromPdfPage(page);
-            XImage image;
+            XImage image = null;
             try
             {
                 image = XImage.FromFile(path + "/" + Area + "/2-JPEG/" + Area + Nummber + "-Detail-1.jpg");
@@ -63,13 +63,13 @@ namespace Area_Manager
             XFont font = new XFont("Verdana", 10, XFontStyleEx.Regular);
 
             XTextFormatter tf = new XTextFormatter(gfx_note);
-            tf.DrawString("Bitte folgende Punkte beachten:\n\n• Unser Ziel: ein Gebiet in 4 Monaten durcharbeiten, dann die Karte zurückgeben\n• Bitte keine Karten aus der Hülle nehmen\n• Beschädigte oder verlorene Karten dem Gebietsdiener melden\n• Falls ein Wohnungsinhaber nicht mehr besucht werden möchte, bitte genaue Adressdaten dem Gebietsdiener melden\n• Adressen von Asylantenheimen, Altersheimen oder türkischen Personen notieren und dem Dienstaufseher melden\n• Grössere Überbauungen im Gebiet dem Dienstaufseher melden\n", font, XBrushes.Black, new XRect(0, page2.Height.Point / 4 * 3, page2.Width.Point, page2.Height.Point), XStringFormats.TopLeft);
             tf.Alignment = PdfSharp.Drawing.Layout.XParagraphAlignment.Justify;
+            tf.DrawString("Bitte folgende Punkte beachten:\n\n• Unser Ziel: ein Gebiet in 4 Monaten durcharbeiten, dann die Karte zurückgeben\n• Bitte keine Karten aus der Hülle nehmen\n• Beschädigte oder verlorene Karten dem Gebietsdiener melden\n• Falls ein Wohnungsinhaber nicht mehr besucht werden möchte, bitte genaue Adressdaten dem Gebietsdiener melden\n• Adressen von Asylantenheimen, Altersheimen oder türkischen Personen notieren und dem Dienstaufseher melden\n• Grössere Überbauungen im Gebiet dem Dienstaufseher melden\n", font, XBrushes.Black, new XRect(0, page2.Height.Point / 4 * 3, page2.Width.Point, page2.Height.Point), XStringFormats.TopLeft);
 
             gfx_note.Dispose();
 
             XGraphics gfx2 = XGraphics.FromPdfPage(page2);
-            XImage image2;
+            XImage image2 = null;
             try
             {
                 image2 = XImage.FromFile(path + "/" + Area + "/2-JPEG/" + Area + Nummber + "-Übersicht-1.jpg");
@@ -102,6 +102,8 @@ namespace Area_Manager
             // Save the document...
             string filename = path + "/Export/" + Area + Nummber + ".pdf";
             document.Save(filename);
+            image?.Dispose();
+            image2?.Dispose();
         }
     }
 }

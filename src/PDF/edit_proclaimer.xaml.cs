@@ -115,7 +115,7 @@ namespace Area_Manager
                         StreamReader loggin_reader = new StreamReader(path_1 + "/admin.area", Encoding.GetEncoding(1252));
                         string loggins = loggin_reader.ReadToEnd();
                         loggin_reader.Close();
-                        string[] logginsS = loggins.Split('\n').Where(loggin => password_box.IsEnabled || loggin.Split(';')[0] != prename_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + name_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue")).ToArray();
+                        string[] logginsS = loggins.Split('\n').Where(loggin => password_box.IsEnabled || loggin.Split(';')[0] != old_prename.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + old_name.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue")).ToArray();
 
                         StreamWriter loggin_writer = new StreamWriter(path_1 + "/admin.area", false, Encoding.GetEncoding(1252));
                         bool done = false;
@@ -123,12 +123,12 @@ namespace Area_Manager
                         for (int j = 0; j < logginsS.Count(); j++)
                         {
 
-                            if (prename_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + name_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") == logginsS[j].Split(';')[0])
+                            if (old_prename.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + old_name.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") == logginsS[j].Split(';')[0])
                             {
                                 logginsS[j] = prename_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + "." + name_text.Text.ToLower().Replace("ö", "oe").Replace("ä", "ae").Replace("ü", "ue") + ";" + password_box.Password + ";";
                                 done = true;
                             }
-                            if (logginsS[j] != "" || logginsS[j] != "\n")
+                            if (logginsS[j] != "" && logginsS[j] != "\n")
                             { 
                                 if (j < logginsS.Count() - 1)
                                 {

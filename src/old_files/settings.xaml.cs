@@ -76,6 +76,8 @@ namespace Area_Manager
                 return;
             }
             string[] container;
+            StreamReader file_container = null;
+            StreamWriter converter = null;
             string file = dialog.FileName;
             if (MessageBox.Show("Wirklich neue Gebiete konvertieren? Alte Gebiete und Zuteilungen werden gelöscht", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
             {
@@ -92,7 +94,7 @@ namespace Area_Manager
                     {
                         clear_file.Delete();
                     }
-                    StreamReader file_container = new StreamReader(file, Encoding.GetEncoding(1252));
+                    file_container = new StreamReader(file, Encoding.GetEncoding(1252));
                     container = file_container.ReadLine().Split(';');
                     string temp;
                     for (int i = 1; i < lines_in_file; i++)
@@ -105,7 +107,7 @@ namespace Area_Manager
                             temp = clear_temp_file.ReadToEnd();
                             clear_temp_file.Close();
                         }
-                        StreamWriter converter = new StreamWriter(path + "/" + container[0] + "_" + container[1] + ".area", false, Encoding.GetEncoding(1252));
+                        converter = new StreamWriter(path + "/" + container[0] + "_" + container[1] + ".area", false, Encoding.GetEncoding(1252));
                         converter.WriteLine(temp +
                                             container[0] + ";" +
                                             container[1] + ";" +
@@ -119,6 +121,8 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    file_container?.Close();
+                    converter?.Close();
                     MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = Cursors.Arrow;
@@ -133,6 +137,8 @@ namespace Area_Manager
                 return;
             }
             string[] container;
+            StreamReader file_container = null;
+            StreamWriter converter = null;
             string file = dialog.FileName;
             if (MessageBox.Show("Wirklich neue Verkündiger konvertieren? Alte Verkündiger und Zuteilungen werden gelöscht", "löschen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
             {
@@ -149,12 +155,12 @@ namespace Area_Manager
                     {
                         clear_file.Delete();
                     }
-                    StreamReader file_container = new StreamReader(file, Encoding.GetEncoding(1252));
+                    file_container = new StreamReader(file, Encoding.GetEncoding(1252));
                     container = file_container.ReadLine().Split(';');
                     for (int i = 1; i < lines_in_file; i++)
                     {
                         container = file_container.ReadLine().Split(';');
-                        StreamWriter converter = new StreamWriter(path_1 + "/" + container[0] + "_" + container[1] + ".area", false, Encoding.GetEncoding(1252));
+                        converter = new StreamWriter(path_1 + "/" + container[0] + "_" + container[1] + ".area", false, Encoding.GetEncoding(1252));
                         converter.WriteLine(container[0] + ";" +
                                            container[1] + ";" +
                                            container[2] + ";" +
@@ -165,6 +171,8 @@ namespace Area_Manager
                 }
                 catch
                 {
+                    file_container?.Close();
+                    converter?.Close();
                     MessageBox.Show("Die Datei konnte nicht konvertiert werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
                 Cursor = Cursors.Arrow;
@@ -205,6 +213,8 @@ namespace Area_Manager
             rasterizer1.Open("C:/Area Manager/Anwil 1.pdf");
             System.Drawing.Image image = rasterizer1.GetPage(100, 100, 0);
             image.Save("C:/Area Manager/Anwil 1.png", System.Drawing.Imaging.ImageFormat.Png);
+            image.Dispose();
+            rasterizer1.Dispose();
 
         }
 

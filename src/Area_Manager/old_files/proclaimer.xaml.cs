@@ -168,6 +168,10 @@ namespace Area_Manager
                     for(int i = 1; i < lines.Count(); i++)
                     {
                         sw.Write(lines[i]);
+                        if (i < lines.Count() - 1)
+                        {
+                            sw.Write("\n");
+                        }
                     }
                     if (lines.Skip(1).All(line => line.Trim() == ""))
                     {
@@ -179,7 +183,7 @@ namespace Area_Manager
                     proclaimer_List.Show();
                 }
             }
-            catch { }
+            catch { MessageBox.Show("Die Zuteilung konnte nicht gelöscht werden", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error); }
         }
     }
 }
